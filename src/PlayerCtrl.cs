@@ -95,6 +95,7 @@ public class PlayerCtrl : BaseEntity {
 		}
 
 		ApplyMobileInput();
+		ApplyDesktopInput();
 
 
 		// Decays pitch and roll by 10% per frame, so they settle back towards zero once the device
