@@ -48,11 +48,12 @@ public class GameTests {
 	[Fact]
 	public void MissilesNeedALockAndCooldown () {
 		Shows("warning=True", "fire", "run 1.9");
-		Shows("warning=False", "run 0.2", "tap 480 270", "run 0.1", "fire", "fire", "run 0.02");
-		Assert.Equal(2, player.dryClickSound.audio.plays);
+		Shows("warning=False", "run 0.2", "tap 417 270", "run 0.1", "fire");
 		Assert.Equal(-3, Object.FindObjectOfType<MissleCtrl>().transform.position.x, 1);
-		player.radarTarget = Object.FindObjectsOfType<BotCtrl>()[1];
-		Shows("score=100", "run 5", "fire");
+		Run("run 1", "fire");
+		Assert.Equal(2, player.dryClickSound.audio.plays);
+		player.radarTarget = Object.FindObjectOfType<BotCtrl>();
+		Shows("score=100", "run 4.1", "fire");
 		Assert.Equal(3, Object.FindObjectOfType<MissleCtrl>().transform.position.x, 1);
 	}
 
