@@ -61,7 +61,7 @@ public class Program {
 		}
 		Make<LevelManager>(null);
 		Part<Camera>(Part<DestructionCameraCtrl>(null));
-		Make<Turntable>(null).speed = 20;
+		Make<Turntable>(null);
 		Make<TutorialCtrl>(null);
 		return player;
 	}

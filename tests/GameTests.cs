@@ -107,11 +107,11 @@ public class GameTests {
 
 	[Fact]
 	public void TurntableTurns () {
-		Shows("turntable=40", "run 2");
+		Shows("turntable=2 ", "run 2");
 	}
 
 	[Fact]
 	public void OkayLoadsMainMenu () {
-		Shows("turntable=20 level=MainMenu", "run 2", "okay", "run 1");
+		Shows("turntable=1 level=MainMenu", "run 2", "okay", "run 1");
 	}
 }
