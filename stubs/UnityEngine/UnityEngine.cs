@@ -189,7 +189,7 @@ public class Camera : Behaviour {
 	}
 }
 
-// The host's part: runs the scene's frames.
+// The host's part.
 public static class Engine {
 	public static List<GameObject> scene = new();
 	internal static Dictionary<GameObject, float> due = new();
@@ -215,6 +215,7 @@ public static class Engine {
 		due.Clear();
 		Time.time = Time.timeSinceLevelLoad = 0;
 		Input.acceleration = Vector3.back;
+		Input.mousePosition = default;
 		Input.held.Clear();
 		Input.Clear();
 		Screen.lockCursor = false;
