@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
-// The start, in the engine's place: builds the level in code and runs the commands read from standard input.
+// The start: builds the level in code and runs the commands read from standard input.
 public class Program {
 
 	static T Make<T> (Transform parent) where T : Component, new() {
@@ -24,6 +24,7 @@ public class Program {
 		player.planeModel = Part<Transform>(plane);
 		player.cameraJiggler = Part<Transform>(plane);
 		player.chaseCamera = Part<Camera>(player.cameraJiggler);
+		player.chaseCamera.localPosition = new Vector3(0, 3, -15);
 		player.afterburnerSound = Part<AudioSource>(plane);
 		player.flyingSound = Part<AudioSource>(plane);
 		player.missileSelectBeep = Part<AudioSource>(plane);

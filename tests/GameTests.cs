@@ -13,7 +13,6 @@ public class GameTests {
 		player = Program.BuildLevel();
 	}
 
-	// The last line shown.
 	string Run (params string[] commands) {
 		string shown = null;
 		foreach(string command in commands) {

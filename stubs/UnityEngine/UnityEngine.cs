@@ -229,7 +229,7 @@ public enum KeyCode { Space, LeftShift, LeftControl, Mouse0, Mouse1 }
 
 public static class Input {
 	// Lying flat.
-	public static Vector3 acceleration = new Vector3(0, 0, -1), mousePosition;
+	public static Vector3 acceleration = Vector3.back, mousePosition;
 	// Keys held, and keys pressed and mouse axes for this frame.
 	public static HashSet<KeyCode> held = new(), pressed = new();
 	public static Dictionary<string, float> axes = new();
