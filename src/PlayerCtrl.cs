@@ -262,9 +262,9 @@ public class PlayerCtrl : BaseEntity {
 					bot.Damage(10000f);
 				}
 			}
-			gunMuzzleEmitter.particleSystem.Emit(20);
 			gunFiredLastAt = Time.time;
 		}
+		gunMuzzleEmitter.particleSystem.Emit(20);
 	}
 
 

@@ -59,7 +59,7 @@ public class GameTests {
 	[Fact]
 	public void GunDestroysTheBotAhead () {
 		Shows("score=100", "press Space", "hold Mouse1", "run 1");
-		Assert.True(player.gunMuzzleEmitter.particleSystem.emitted > 0 && player.gunSound.audio.volume > 0.9f);
+		Assert.True(player.gunMuzzleEmitter.particleSystem.emitted == 1180 && player.gunSound.audio.volume > 0.9f);
 		Run("release Mouse1", "run 0.2");
 		Assert.Equal(0, player.gunSound.audio.volume);
 	}
