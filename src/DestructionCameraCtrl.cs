@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 public class DestructionCameraCtrl : MonoBehaviour
 {
@@ -7,7 +6,6 @@ public class DestructionCameraCtrl : MonoBehaviour
     void Start()
     {
         gameObject.GetComponentInChildren<Camera>().enabled = false;
-        return;
     }
     
     void Update()
@@ -15,11 +13,9 @@ public class DestructionCameraCtrl : MonoBehaviour
         // Angle is absolute, from Time.time: 10 degrees per second, replacing any other rotation
         // every frame.
         transform.rotation = Quaternion.AngleAxis( Time.time * speed, Vector3.up );
-        return;
     }
     public void ActivateCamera()
     {
         gameObject.GetComponentInChildren<Camera>().enabled = true;
-        return;
     }
 }

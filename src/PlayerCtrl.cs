@@ -314,7 +314,6 @@ public class PlayerCtrl : BaseEntity {
 		else {
 			afterburnerSound.audio.volume = 0;
 			flyingSound.audio.volume = 0;
-			return;
 		}
 	}
 

@@ -10,7 +10,6 @@ public class RadarBlip : MonoBehaviour
     void Start()
     {
         this.rect = GetComponent<RectTransform>();
-        return;
     }
 
     void Update()
