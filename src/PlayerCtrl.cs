@@ -198,7 +198,7 @@ public class PlayerCtrl : BaseEntity {
 		// The plane is removed after 10 seconds, which leaves time for the death sound and effects
 		// to play.
 		Destroy(gameObject, 10);
-		deathSound.GetComponent<AudioSource>().audio.Play();
+		deathSound.audio.Play();
 	}
 
 
@@ -217,13 +217,13 @@ public class PlayerCtrl : BaseEntity {
 		// Check state and cooldown
 
 		if(!MissileCooldownReady()) {
-			dryClickSound.GetComponent<AudioSource>().audio.Play();
+			dryClickSound.audio.Play();
 			return;
 		}
 
 		if(!MissileHasLock()) {
 
-			dryClickSound.GetComponent<AudioSource>().audio.Play();
+			dryClickSound.audio.Play();
 			// Sets the time that keeps the lock warning text on screen for 2 seconds.
 			missileWarningLast = Time.time;
 			return;
@@ -406,7 +406,7 @@ public class PlayerCtrl : BaseEntity {
 
 		score += amount;
 
-		scoreSound.GetComponent<AudioSource>().audio.Play();
+		scoreSound.audio.Play();
 		timeOfLastScore = Time.time;
 	}
 
