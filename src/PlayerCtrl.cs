@@ -390,7 +390,7 @@ public class PlayerCtrl : BaseEntity {
 		float kn = flyingCtrl.speed*7f;
 		float mach = kn / 661.47f;
 		if(mach >= 1) {
-			airspeedText.GetComponent<Text>().text = string.Empty + mach.ToString("F2") + "M";
+			airspeedText.GetComponent<Text>().text = mach.ToString("F2") + "M";
 
 		} else {
 			airspeedText.GetComponent<Text>().text = "" + Mathf.Round(kn) + "KN";
