@@ -290,8 +290,8 @@ public class PlayerCtrl : BaseEntity {
 			afterburnerLerped = Mathf.Lerp(afterburnerLerped, isAfterburners?1f:0f, Time.deltaTime*5);
 			float rate = 1000;
 			var white = new Color(1f, 1f, 1f, 0.2f);
-			var norm = new Color(1f, 0.8f, 0.5f, 1f);
-			Color color = Color.Lerp(white, norm, afterburnerLerped);
+			var orange = new Color(1f, 0.8f, 0.5f, 1f);
+			Color color = Color.Lerp(white, orange, afterburnerLerped);
 
 			leftExhaust.particleSystem.emissionRate = rightExhaust.particleSystem.emissionRate			= rate;
 			leftExhaust.particleSystem.startColor 	= rightExhaust.particleSystem.startColor			= color;
