@@ -20,7 +20,7 @@ public class RadarBlip : MonoBehaviour
             return;
         }
 
-        float maxRadius = 200f;
+        float maxRadius = RadarRenderer.radiusInPixels;
 
         Vector3 pos = (radar.centerTransform.position - entityTransform.position) * RadarRenderer.worldScale * RadarRenderer.radiusInPixels;
         // Clamps to the radar edge: a 300-pixel offset becomes 200 in the same direction.
